@@ -342,7 +342,7 @@ namespace BatchConverter
 			// by index.
 			guiGetRenderers();
 
-			if (presetIn == null)
+			if (presetIn.OwnerNameText == null)
 				guiDefaultSettings();
 			else
 				guiLoadSettings();

@@ -247,7 +247,7 @@ namespace BatchConverter
 					if(null == host) 
 					{
 						host = app.OpenFile(fullName, false, false);
-						if(((SfStatus)(int)host.WaitForDoneOrCancel())== SfStatus.sfCanceled)
+						if(((SfStatus)(int)host.WaitForDoneOrCancel())== SfStatus.Cancel)
 						{
 							bjStatus.SendStatus(filename,"","Open file","Failed");
 							moveOn = false;
@@ -289,12 +289,12 @@ namespace BatchConverter
 							usePreset = prc.PresetBlob;
 						}
 				
-						host.DoEffect(prc.PresetOwner, usePreset, selsi, EffectOptions.sfEffect); 
+						host.DoEffect(prc.PresetOwner, usePreset, selsi, EffectOptions.EffectOnly); 
 						SfStatus sts = host.WaitWithProgress(new SfProgressCallback(ProgressCallback));
 						bjStatus.SendStatus(filename,"",statusProcessMsg, sts.ToString());
 						// Any status other than finished, such as a cancel from ProgressCallback,
 						// stops further processing.
-						moveOn = (SfStatus.sfFinished == sts) ? true : false;
+						moveOn = (SfStatus.Success == sts) ? true : false;
 					} 
 					catch(Exception exDoEffect) 
 					{
@@ -437,10 +437,10 @@ namespace BatchConverter
 						{
 							try 
 							{
-								host.Save(SaveOptions.sfSaveOver);
+								host.Save(SaveOptions.FailIfNoFilename);
 								SfStatus sts2 = host.WaitWithProgress(new SfProgressCallback(ProgressCallback));
 								bjStatus.SendStatus(filename, fullName, "Save source file", sts2.ToString());
-								moveOn =  (SfStatus.sfFinished == sts2) ? true : false;
+								moveOn =  (SfStatus.Success == sts2) ? true : false;
 							} 
 							catch(Exception exSave1) 
 							{
@@ -466,20 +466,20 @@ namespace BatchConverter
 									if (File.Exists(saveFullName)==true) File.Delete(saveFullName);
 
 									if(rnd.OwnerNameText == Rules.SameAsSource)
-										host.RenderAs(saveFullName, outFormat.Guid, "Default Template");
+										host.RenderAs(saveFullName, outFormat.Guid, "Default Template", null, RenderOptions.RenderOnly);
 									else
 									{
 										object useProcessTemplate;
 										// we save the blob data that way we know how to resave it correctly
 										if(rnd.PresetBlob.Size > 0)	useProcessTemplate = rnd.PresetBlob;
 										else useProcessTemplate = rnd.PresetName;
-										host.RenderAs(saveFullName, rnd.PresetOwner, useProcessTemplate);
+										host.RenderAs(saveFullName, rnd.PresetOwner, useProcessTemplate, null, RenderOptions.RenderOnly);
 									}
 
 									SfStatus sts3 = host.WaitWithProgress(new SfProgressCallback(ProgressCallback));
 
 									bjStatus.SendStatus(filename, saveFullName, statusRenderMsg, sts3.ToString());
-									moveOn = (SfStatus.sfFinished == sts3) ? true : false;
+									moveOn = (SfStatus.Success == sts3) ? true : false;
 								}
 							} 
 							catch(Exception exSave) 
@@ -498,7 +498,7 @@ namespace BatchConverter
 				if(bj.RenderList.Count > 0 || Cancel)
 				{
 					// if not source file, close it 
-					if(!f.DoNotClose) host.Close(CloseOptions.sfSaveChanges);
+					if(!f.DoNotClose) host.Close(CloseOptions.SaveChanges);
 				}
 			}
 			bjStatus.SendStatus("Batch Job", "", "Job complete", "Check status");
