@@ -328,17 +328,28 @@ public class BatchTests
 		p.OutFileAppend = "_o";
 		p.OutFolder = dir;
 		job.RenderList.Add(p);
+		// then the source's own name and folder, as a wave file
+		ISfRenderer wave = app.FindRenderer("Wave PCM", "");
+		p = new Preset();
+		p.OwnerNameText = wave.Name;
+		p.PresetBlob = wave.GetTemplate(0);
+		p.OutFileAppend = Same;
+		p.OutFolder = Same;
+		job.RenderList.Add(p);
 		Loader.XmlSerializeToFile(job, Path.Combine(dir, "ogg.xml"));
 		string status = null;
 		Run(app, delegate(BatchForm form)
 		{
 			form.guiOpenJob(Path.Combine(dir, "ogg.xml"));
-			form.guiAddFiles(new string[] { MakeWave(dir, "a.wav") });
+			form.guiAddFiles(new string[] { MakeWave(dir, "A.WAV") });
 			Click(form, "btnStart");
 			status = Rows(form, "listStatus");
 		});
-		Assert.Contains("a.wav|" + Path.Combine(dir, "a_o.ogg") + "|Save 1: Ogg Vorbis (ogg): Ogg Vorbis format not available.|Failed|", status);
-		Assert.False(File.Exists(Path.Combine(dir, "a_o.ogg")));
+		Assert.Contains("A.WAV|" + Path.Combine(dir, "A_o.ogg") + "|Save 1: Ogg Vorbis (ogg): Ogg Vorbis format not available.|Failed|", status);
+		Assert.False(File.Exists(Path.Combine(dir, "A_o.ogg")));
+		// the next format is still tried, and the host's paths ignore case
+		Assert.Contains("A.WAV|" + Path.Combine(dir, "A.wav") + "|Input file and output file cannot be the same", status);
+		Assert.False(File.Exists(Path.Combine(dir, "A.wav")));
 	}
 
 	[Fact]

@@ -72,6 +72,16 @@ public class LibraryTests
 		Assert.Null(copy[0]);
 		Assert.Same(replaced, copy[1]);
 		Assert.Same(ary[1], copy[2]);
+
+		// an array grows on Add; Remove and RemoveAt close the gap
+		Assert.Equal(2, list.AddMarker(400, "added"));
+		Assert.Equal(3, list.AddRegion(500, 10, "region"));
+		list.Remove(ary[1]);
+		list.RemoveAt(0);
+		list.Remove(new SfAudioMarker(1));
+		Assert.Equal(2, list.Count);
+		Assert.Equal("added", list[0].Name);
+		Assert.Equal("region", list[1].Name);
 	}
 
 	[Fact]
@@ -116,6 +126,12 @@ public class LibraryTests
 		copy.Title = null;
 		Assert.Equal(1, copy.Count);
 		Assert.Null(copy[(uint)SfSummaryInfo.FourCC.INAM]);
+		// a script's For Each walks the field codes through _NewEnum
+		IEnumVARIANT fields = copy._NewEnum;
+		object code;
+		Assert.Equal(0u, fields.Next(1, out code));
+		Assert.Equal("Band", copy[(uint)code]);
+		Assert.Equal(1u, fields.Next(1, out code));
 	}
 
 	[Fact]

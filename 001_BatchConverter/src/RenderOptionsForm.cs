@@ -710,11 +710,11 @@ namespace BatchConverter
 			//in the renderer Forge gave us and its (possible) modifications
 			if (presetStatus != null)	//Something new was choosen
 			{
-				String displayText = presetInCopy.Name;
+				String displayText = (presetInCopy != null) ? presetInCopy.Name : null;
 
-				// If the bytes match, the old blob and its name are kept. Only a changed blob
-				// replaces presetIn.PresetBlob.
-				if (ArePresetstheSame(presetInCopy,presetStatus) == false)
+				// If the bytes match, the old blob and its name are kept. Only a changed blob, or
+				// one picked where there was none, replaces presetIn.PresetBlob.
+				if (presetInCopy == null || ArePresetstheSame(presetInCopy,presetStatus) == false)
 				{
 					displayText = presetStatus.Name;				//Update info
 					presetIn.PresetBlob = presetStatus;				//update to new preset

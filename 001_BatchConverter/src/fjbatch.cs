@@ -280,7 +280,7 @@ namespace BatchConverter
 						object usePreset;
 						// A named preset is passed by name. Untitled, unnamed and VST presets pass
 						// the preset blob instead.
-						if( prc.PresetName != "(Untitled)" && prc.PresetName.Length > 0 && prc.PresetName != null && prc.IsVST == false) 
+						if( prc.PresetName != "(Untitled)" && prc.PresetName != null && prc.PresetName.Length > 0 && prc.IsVST == false) 
 						{
 							usePreset = prc.PresetName;
 						} 
@@ -429,7 +429,7 @@ namespace BatchConverter
 						{
 							string outs = string.Format("{0}: {1} format not available.", statusRenderMsg, outFormat.Name);
 							bjStatus.SendStatus(filename, saveFullName, outs, "Failed");
-							break;
+							continue;
 						}
 
 						// Step 2. Save
@@ -453,8 +453,8 @@ namespace BatchConverter
 						{
 							try
 							{
-								// Stops a render from writing onto the open source file.
-								if(fullName==saveFullName) 
+								// Stops a render from writing onto the open source file; the host's paths ignore case.
+								if(String.Compare(fullName, saveFullName, true) == 0) 
 								{
 									string strMsg = string.Format("Input file and output file cannot be the same unless you choose /'Same as Source/'");
 									bjStatus.SendStatus(filename, saveFullName, strMsg, "Failed");

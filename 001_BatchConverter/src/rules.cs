@@ -90,18 +90,20 @@ namespace BatchConverter
 	public class Loader
 	{
 		/// <summary>
-		/// Replaces any existing file. Both lists are marked changed afterwards, whether or not the
-		/// save succeeded.
+		/// Replaces any existing file only once the whole job is written, and then marks both lists
+		/// unchanged. A failed save leaves the old file and the lists' flags as they were.
 		/// </summary>
 		public static void XmlSerializeToFile(BatchJob job, string destFileName) //goes to job list serializer
 		{
-			if(File.Exists(destFileName)) File.Delete(destFileName);
-
-			FileStream fs = new FileStream(destFileName, FileMode.Create);
+			MemoryStream fs = new MemoryStream();
 			try
 			{
 				XmlSerializer serializer = new XmlSerializer(typeof(BatchJob));
 				serializer.Serialize(fs, job);
+				if(File.Exists(destFileName)) File.Delete(destFileName);
+				File.WriteAllBytes(destFileName, fs.ToArray());
+				job.ProcessList.HasChanged = false;
+				job.RenderList.HasChanged = false;
 			}
 			catch(Exception)
 			{
@@ -109,21 +111,25 @@ namespace BatchConverter
 			}
 			finally {
 				fs.Close();
-				job.ProcessList.HasChanged = true;
-				job.RenderList.HasChanged = true;
 			}
 		}
 
 		/// <summary>
-		/// Exceptions from open or Deserialize reach the caller.
+		/// Exceptions from open or Deserialize reach the caller; the file is closed either way.
 		/// </summary>
 		public static BatchJob XmlDeSerializeFromFile(string sourceFileName) 
 		{
 			XmlSerializer serial = new XmlSerializer(typeof(BatchJob));
 			FileStream fs = new FileStream(sourceFileName, FileMode.Open);
 			BatchJob job = new BatchJob();
-			job = (BatchJob)serial.Deserialize(fs);
-			fs.Close();
+			try
+			{
+				job = (BatchJob)serial.Deserialize(fs);
+			}
+			finally
+			{
+				fs.Close();
+			}
 
 			// never consider it to be changed on a fresh load
 			job.ProcessList.HasChanged = false;

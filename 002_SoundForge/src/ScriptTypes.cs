@@ -81,6 +81,53 @@ namespace SoundForge
 	} // SfAudioMarkerEnum
 
 	//////////////////////////////////////////////////////////////////////////
+	// IEnumVARIANT over a collection's own enumerator, for _NewEnum.
+	//
+	public class SfEnumVARIANT : IEnumVARIANT
+	{
+		private IEnumerable items;
+		private IEnumerator walker;
+		private UInt32 cDone = 0;
+
+		public SfEnumVARIANT( IEnumerable itemsIn )
+		{
+			items = itemsIn;
+			walker = items.GetEnumerator();
+		}
+
+		// 0 (S_OK) when celt items were left, else 1 (S_FALSE). rgvar holds one value, so for
+		// celt above 1 it is an array of the items.
+		public UInt32 Next( UInt32 celt, out Object rgvar )
+		{
+			ArrayList got = new ArrayList();
+			while( got.Count < celt && walker.MoveNext() )
+			{
+				got.Add( walker.Current );
+				cDone++;
+			}
+			if( celt == 1 ) rgvar = ( got.Count > 0 ) ? got[0] : null;
+			else rgvar = got.ToArray();
+			return (UInt32)( ( got.Count == celt ) ? 0 : 1 );
+		}
+		public void Skip( UInt32 celt )
+		{
+			Object skipped;
+			Next( celt, out skipped );
+		}
+		public void Reset()
+		{
+			walker = items.GetEnumerator();
+			cDone = 0;
+		}
+		public IEnumVARIANT Clone()
+		{
+			SfEnumVARIANT copy = new SfEnumVARIANT( items );
+			copy.Skip( cDone );
+			return copy;
+		}
+	} // SfEnumVARIANT
+
+	//////////////////////////////////////////////////////////////////////////
 	// A window's edges in screen pixels.
 	//
 	[ComVisible(true)]

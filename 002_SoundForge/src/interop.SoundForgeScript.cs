@@ -125,7 +125,7 @@ namespace SoundForge
 				host = null;
 				list = listIn ;
 				// A null array throws here. The list then wraps the caller's array, so writes
-				// through the indexer show up in that array.
+				// through the indexer show up in that array until Add needs a longer one.
 				cMarkers = list.Length;
 			}
 
@@ -202,7 +202,16 @@ namespace SoundForge
 				}
 				else
 				{
-					return (( IList )list).Add( rgn );
+					// An array cannot grow: a full one is copied into one a slot longer. Slots
+					// left by Clear or RemoveAt are used first.
+					if( cMarkers == list.Length )
+					{
+						SfAudioMarker [] grown = new SfAudioMarker[ cMarkers + 1 ];
+						list.CopyTo( grown, 0 );
+						list = grown;
+					}
+					list[ cMarkers ] = rgn;
+					return cMarkers++;
 				}
 			}
 
@@ -256,8 +265,9 @@ namespace SoundForge
 				}
 				else
 				{
-					(( IList )list).Remove( rgn );
-					cMarkers = list.Length;
+					// No match leaves the list as it is.
+					int index = IndexOf( rgn );
+					if( index >= 0 ) RemoveAt( index );
 				}
 			}
 
@@ -270,8 +280,10 @@ namespace SoundForge
 				}
 				else
 				{
-					(( IList )list).RemoveAt( index );
-					cMarkers = list.Length;
+					// An array cannot shrink: the later markers move down one, the freed slot is
+					// cleared and the count drops, as Clear keeps the array's length.
+					Array.Copy( list, index + 1, list, index, cMarkers - index - 1 );
+					list[ --cMarkers ] = null;
 				}
 			}
 		} // SfAudioMarkerList
@@ -1037,8 +1049,8 @@ namespace SoundForge
 			{
 				get
 				{
-					// The cast is made on the enumerator of the Hashtable keys.
-					return ( IEnumVARIANT ) GetEnumerator();
+					// The Hashtable keys' enumerator is no IEnumVARIANT, so it is wrapped in one.
+					return new SfEnumVARIANT( this );
 				}
 			} // _NewEnum getter
 
