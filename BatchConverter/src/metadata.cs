@@ -50,80 +50,80 @@ namespace BatchConverter
 
 		public MetaItem Artist 
 		{
-			get {return this[1414676809U]; } // IART artist;
-			set {this[1414676809U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.IART]; }
+			set {this[(uint)SfSummaryInfo.FourCC.IART] = value; }
 		}
 
 		public MetaItem Album 
 		{
-			get {return this[1129468745U]; } // IALB album;
-			set {this[1129468745U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.ISRC]; }
+			set {this[(uint)SfSummaryInfo.FourCC.ISRC] = value; }
 		}
 
 		public MetaItem TrackNo 
 		{
-			get {return this[1262703188U]; } // ITRK track number;
-			set {this[1262703188U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.TRCK]; }
+			set {this[(uint)SfSummaryInfo.FourCC.TRCK] = value; }
 		}
 
 		public MetaItem Title 
 		{
-			get {return this[1296125513U]; } // INAM title;
-			set {this[1296125513U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.INAM]; }
+			set {this[(uint)SfSummaryInfo.FourCC.INAM] = value; }
 		}
 
 		public MetaItem Genre 
 		{
-			get {return this[1380861769U]; } // IGNR genre;
-			set {this[1380861769U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.IGNR]; }
+			set {this[(uint)SfSummaryInfo.FourCC.IGNR] = value; }
 		}
 
 		public MetaItem Subject 
 		{
-			get {return this[1245860681U]; } // ISBJ subject
-			set {this[1245860681U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.ISBJ]; }
+			set {this[(uint)SfSummaryInfo.FourCC.ISBJ] = value; }
 		}
 
 		public MetaItem Engineer 
 		{
-			get {return this[1196311881U]; } // IENG engineer;
-			set {this[1196311881U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.IENG]; }
+			set {this[(uint)SfSummaryInfo.FourCC.IENG] = value; }
 		}
 
 		public MetaItem Copyright 
 		{
-			get {return this[1347371849U]; } // ICOP copyright;
-			set {this[1347371849U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.ICOP]; }
+			set {this[(uint)SfSummaryInfo.FourCC.ICOP] = value; }
 		}
 
 		public MetaItem CreationDate 
 		{
-			get {return this[1146241865U]; } // ICRD creationdate;
-			set {this[1146241865U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.ICRD]; }
+			set {this[(uint)SfSummaryInfo.FourCC.ICRD] = value; }
 		}
 
 		public MetaItem Comments 
 		{
-			get {return this[1414349641U]; } // ICMT comment;
-			set {this[1414349641U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.ICMT]; }
+			set {this[(uint)SfSummaryInfo.FourCC.ICMT] = value; }
 		}
 
 		public MetaItem Location 
 		{
-			get {return this[1094930252U]; } // ILOC Location
-			set {this[1094930252U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.LOCA]; }
+			set {this[(uint)SfSummaryInfo.FourCC.LOCA] = value; }
 		}
 
 		public MetaItem WebPage 
 		{
-			get {return this[1280464212U]; } // IWWW WebPage
-			set {this[1280464212U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.TURL]; }
+			set {this[(uint)SfSummaryInfo.FourCC.TURL] = value; }
 		}
 
 		public MetaItem Keywords 
 		{
-			get {return this[1497713481U]; } // IKEY Keywords
-			set {this[1497713481U] = value; }
+			get {return this[(uint)SfSummaryInfo.FourCC.IKEY]; }
+			set {this[(uint)SfSummaryInfo.FourCC.IKEY] = value; }
 		}
 
 
@@ -243,7 +243,7 @@ namespace BatchConverter
 				} 
 				else 
 				{
-					if(fcc == 1497713481U && vue.Force == false) // IKEY Keywords
+					if(fcc == (uint)SfSummaryInfo.FourCC.IKEY && vue.Force == false)
 					{
 						// merged keywords goes here
 						changeCount++;

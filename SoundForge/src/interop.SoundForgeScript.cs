@@ -1076,73 +1076,68 @@ namespace SoundForge
 			/////////////////////////////////////////////////////
 			public String Artist
 			{
-				// This builds the same value as FourCC.IART. The first character is widened from a
-				// byte rather than a uint, which gives the same number.
-				get{ return this[ (            byte)('I') | ((uint)(byte)('A')<<8) | ((uint)(byte)('R')<<16) | ((uint)(byte)('T')<<24)]; }
-				set{ this[ (            byte)('I') | ((uint)(byte)('A')<<8) | ((uint)(byte)('R')<<16) | ((uint)(byte)('T')<<24)]=value; }
+				get{ return this[ (uint)FourCC.IART ]; }
+				set{ this[ (uint)FourCC.IART ]=value; }
 			}
 			public String Album
 			{
-				// This key equals FourCC.ISRC.
-				get{ return this[ (    (uint)(byte)('I') ) | ((uint)(byte)('S')<<8) | ((uint)(byte)('R')<<16) | ((uint)(byte)('C')<<24)]; }
-				set{ this[ (	(uint)(byte)('I') ) | ((uint)(byte)('S')<<8) | ((uint)(byte)('R')<<16) | ((uint)(byte)('C')<<24)]=value; }
+				get{ return this[ (uint)FourCC.ISRC ]; }
+				set{ this[ (uint)FourCC.ISRC ]=value; }
 			}
 			public String TrackNo
 			{
-				// This key equals FourCC.TRCK.
-				get{ return this[ (           (byte)('T') ) | ((uint)(byte)('R')<<8) | ((uint)(byte)('C')<<16) | ((uint)(byte)('K')<<24)]; }
-				set{ this[ (				  (byte)('T') ) | ((uint)(byte)('R')<<8) | ((uint)(byte)('C')<<16) | ((uint)(byte)('K')<<24)]=value; }
+				get{ return this[ (uint)FourCC.TRCK ]; }
+				set{ this[ (uint)FourCC.TRCK ]=value; }
 			}
 			public String Title
 			{
-				get{ return this[ (			   (byte)('I') ) | ((uint)(byte)('N')<<8) | ((uint)(byte)('A')<<16) | ((uint)(byte)('M')<<24)]; }
-				set{ this[ (				   (byte)('I') ) | ((uint)(byte)('N')<<8) | ((uint)(byte)('A')<<16) | ((uint)(byte)('M')<<24)]=value; }
+				get{ return this[ (uint)FourCC.INAM ]; }
+				set{ this[ (uint)FourCC.INAM ]=value; }
 			}
 			public String Genre
 			{
-				get{ return this[ (			   (byte)('I') ) | ((uint)(byte)('G')<<8) | ((uint)(byte)('N')<<16) | ((uint)(byte)('R')<<24)]; }
-				set{ this[ (				   (byte)('I') ) | ((uint)(byte)('G')<<8) | ((uint)(byte)('N')<<16) | ((uint)(byte)('R')<<24)]=value; }
+				get{ return this[ (uint)FourCC.IGNR ]; }
+				set{ this[ (uint)FourCC.IGNR ]=value; }
 			}
 			public String Subject
 			{
-				get{ return this[ (			    (byte)('I') ) | ((uint)(byte)('S')<<8) | ((uint)(byte)('B')<<16) | ((uint)(byte)('J')<<24)]; }
-				set{ this[ (				    (byte)('I') ) | ((uint)(byte)('S')<<8) | ((uint)(byte)('B')<<16) | ((uint)(byte)('J')<<24)]=value; }
+				get{ return this[ (uint)FourCC.ISBJ ]; }
+				set{ this[ (uint)FourCC.ISBJ ]=value; }
 			}
 			public String Engineer
 			{
-				get{ return this[ (						(byte)('I') ) | ((uint)(byte)('E')<<8) | ((uint)(byte)('N')<<16) | ((uint)(byte)('G')<<24)]; }
-				set{ this[ (							(byte)('I') ) | ((uint)(byte)('E')<<8) | ((uint)(byte)('N')<<16) | ((uint)(byte)('G')<<24)]=value; }
+				get{ return this[ (uint)FourCC.IENG ]; }
+				set{ this[ (uint)FourCC.IENG ]=value; }
 			}
 			public String Copyright
 			{
-				get{ return this[ (						(byte)('I') ) | ((uint)(byte)('C')<<8) | ((uint)(byte)('O')<<16) | ((uint)(byte)('P')<<24)]; }
-				set{ this[ (							(byte)('I') ) | ((uint)(byte)('C')<<8) | ((uint)(byte)('O')<<16) | ((uint)(byte)('P')<<24)]=value; }
+				get{ return this[ (uint)FourCC.ICOP ]; }
+				set{ this[ (uint)FourCC.ICOP ]=value; }
 			}
 			public String CreationDate
 			{
-				get{ return this[ (			   (byte)('I') ) | ((uint)(byte)('C')<<8) | ((uint)(byte)('R')<<16) | ((uint)(byte)('D')<<24)]; }
-				set{ this[ (				   (byte)('I') ) | ((uint)(byte)('C')<<8) | ((uint)(byte)('R')<<16) | ((uint)(byte)('D')<<24)]=value; }
+				get{ return this[ (uint)FourCC.ICRD ]; }
+				set{ this[ (uint)FourCC.ICRD ]=value; }
 			}
 			public String Comments
 			{
-				get{ return this[ (			    (byte)('I') ) | ((uint)(byte)('C')<<8) | ((uint)(byte)('M')<<16) | ((uint)(byte)('T')<<24)]; }
-				set{ this[ (				    (byte)('I') ) | ((uint)(byte)('C')<<8) | ((uint)(byte)('M')<<16) | ((uint)(byte)('T')<<24)]=value; }
+				get{ return this[ (uint)FourCC.ICMT ]; }
+				set{ this[ (uint)FourCC.ICMT ]=value; }
 			}
 			public String Keywords
 			{
-				get{ return this[ (					    (byte)('I') ) | ((uint)(byte)('K')<<8) | ((uint)(byte)('E')<<16) | ((uint)(byte)('Y')<<24)]; }
-				set{ this[ (						    (byte)('I') ) | ((uint)(byte)('K')<<8) | ((uint)(byte)('E')<<16) | ((uint)(byte)('Y')<<24)]=value; }
+				get{ return this[ (uint)FourCC.IKEY ]; }
+				set{ this[ (uint)FourCC.IKEY ]=value; }
 			}
 			public String Location
 			{
-				get{ return this[ (			(byte)('L') ) | ((uint)(byte)('O')<<8) | ((uint)(byte)('C')<<16) | ((uint)(byte)('A')<<24)]; }
-				set{ this[ (				(byte)('L') ) | ((uint)(byte)('O')<<8) | ((uint)(byte)('C')<<16) | ((uint)(byte)('A')<<24)]=value; }
+				get{ return this[ (uint)FourCC.LOCA ]; }
+				set{ this[ (uint)FourCC.LOCA ]=value; }
 			}
 			public String WebPage
 			{
-				// This key equals FourCC.TURL.
-				get{ return this[ (  (uint)(byte)('T') ) | ((uint)(byte)('U')<<8) | ((uint)(byte)('R')<<16) | ((uint)(byte)('L')<<24)]; }
-				set{ this[ (		(uint)(byte)('T') ) | ((uint)(byte)('U')<<8) | ((uint)(byte)('R')<<16) | ((uint)(byte)('L')<<24)]=value; }
+				get{ return this[ (uint)FourCC.TURL ]; }
+				set{ this[ (uint)FourCC.TURL ]=value; }
 			}
 		} // SfSummaryInfo
 
