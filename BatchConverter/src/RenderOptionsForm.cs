@@ -457,29 +457,29 @@ namespace BatchConverter
 				// single such entry it is kept and the folder falls back to C:\. Example: with [A
 				// using D:\out, B all same], index becomes 0 and the box shows D:\out.
 				int index = bjIn.RenderList.Count - 1;
-				Preset p = (Preset)(bjIn.RenderList[index]);
-				if (p.OwnerNameText == (String)Rules.SameAsSource &&
-					p.OutFileAppend == (String)Rules.SameAsSource &&
-					p.OutFolder == (String)Rules.SameAsSource)
+				Preset p = bjIn.RenderList[index];
+				if (p.OwnerNameText == Rules.SameAsSource &&
+					p.OutFileAppend == Rules.SameAsSource &&
+					p.OutFolder == Rules.SameAsSource)
 				{
 					//Get a useful previous one
 					if (bjIn.RenderList.Count > 1)
 						index = bjIn.RenderList.Count - 2;
 				}
 				String path = bjIn.RenderList[index].OutFolder;
-				if (path != (String)Rules.SameAsSource)
+				if (path != Rules.SameAsSource)
 				{
 					textBoxFolder.Text = path;
 					chooseFolder.SelectedPath = path;
 				}
 				else
 				{
-					textBoxFolder.Text = (String)"C:\\";
+					textBoxFolder.Text = "C:\\";
 				}
 			}
 			else
 			{
-				textBoxFolder.Text = (String)"C:\\";
+				textBoxFolder.Text = "C:\\";
 			}
 
 
@@ -497,7 +497,7 @@ namespace BatchConverter
 			RenderWrapper rw;
 
 			//Renderer and Template settings
-			if (format == (string)Rules.SameAsSource)
+			if (format == Rules.SameAsSource)
 			{
 				radioFormatSame.Checked = true;
 				comboBoxRenderers.SelectedIndex = 0;
@@ -559,7 +559,7 @@ namespace BatchConverter
 			}
 			
 			//Filename settings
-			if (filename == (string)Rules.SameAsSource)
+			if (filename == Rules.SameAsSource)
 			{
 				radioFileNameSame.Checked = true;
 			}
@@ -570,7 +570,7 @@ namespace BatchConverter
 			}
 
 			//File output folder settings
-			if (folder == (string)Rules.SameAsSource)
+			if (folder == Rules.SameAsSource)
 			{
 				// Checking radioFolderSame runs its handler, which clears and disables the
 				// preserve box. The preserve flag below must therefore be applied after this
@@ -656,8 +656,8 @@ namespace BatchConverter
 		/// </summary>
 		private bool ArePresetstheSame(ISfGenericPreset p1, ISfGenericPreset p2)
 		{
-			byte[] b1 = (byte[])p1.Bytes;
-			byte[] b2 = (byte[])p2.Bytes;
+			byte[] b1 = p1.Bytes;
+			byte[] b2 = p2.Bytes;
 
 			//Name is usually SameAsSource or "Default Template" in these cases.
 			if (b1 == null && b2 == null)
@@ -817,7 +817,7 @@ namespace BatchConverter
 				//without having to reselect the same renderer and same template.  This does need
 				//to change the selection though.
 				if (presetIn.PresetBlob != null && 
-					presetIn.PresetBlob.Name != (String)Rules.SameAsSource)	
+					presetIn.PresetBlob.Name != Rules.SameAsSource)	
 					gPresetLast = presetIn.PresetBlob;
 				else
 					gPresetLast = null;

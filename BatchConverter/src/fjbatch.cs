@@ -247,7 +247,7 @@ namespace BatchConverter
 					if(null == host) 
 					{
 						host = app.OpenFile(fullName, false, false);
-						if(((SfStatus)(int)host.WaitForDoneOrCancel())== SfStatus.Cancel)
+						if(host.WaitForDoneOrCancel() == SfStatus.Cancel)
 						{
 							bjStatus.SendStatus(filename,"","Open file","Failed");
 							moveOn = false;
@@ -270,7 +270,7 @@ namespace BatchConverter
 				{
 					// Once one preset fails, the later presets for this file are skipped.
 					if(!moveOn) break;   //earlier failure
-					Preset prc = (Preset)bj.ProcessList[p];
+					Preset prc = bj.ProcessList[p];
 
 					string statusProcessMsg = string.Format("Process {0}: {1}", p + 1, prc.OwnerNameText);
 
@@ -316,7 +316,7 @@ namespace BatchConverter
 
 					// GetSummaryInfo recomputes ChangeCount, so ChangeCount must be read after
 					// this call.
-					ISfFileSummaryInfo after = (ISfFileSummaryInfo)bj.MetadataSet.GetSummaryInfo(before); // hoping for the best
+					ISfFileSummaryInfo after = bj.MetadataSet.GetSummaryInfo(before);
 
 					// The new summary is written back only when at least one field changed.
 					if(bj.MetadataSet.ChangeCount > 0) 
@@ -340,7 +340,7 @@ namespace BatchConverter
 
 				for(int d = 0; d < bj.RenderList.Count; d++)
 				{
-					Preset rnd = (Preset)bj.RenderList[d];
+					Preset rnd = bj.RenderList[d];
 					// moveOn is reset for each render preset, so one failed save does not skip the
 					// next output format.
 					moveOn = true;

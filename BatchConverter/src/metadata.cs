@@ -234,7 +234,7 @@ namespace BatchConverter
 			changeCount = 0;
 			SfSummaryInfo summinfo = new SfSummaryInfo();
 			summinfo.SetFrom(summyIn);
-			foreach(uint fcc in (ICollection)list.Keys) 
+			foreach(uint fcc in list.Keys) 
 			{
 				MetaItem vue = (MetaItem)list[fcc];
 				if(vue.Text == "" && vue.Force == false) 
