@@ -77,7 +77,7 @@ namespace BatchConverter
 		/// </summary>
 		public void ReorderRenderers()
 		{
-			ArrayList moveUp = new ArrayList();
+			ArrayList sameItems = new ArrayList();
 			Rules rltemp = new Rules();
 			
 			//figure out the Same as Source items based on file
@@ -87,18 +87,18 @@ namespace BatchConverter
 					Rules.SameAsSource == rnd.OutFileAppend &&
 					Rules.SameAsSource == rnd.OutFolder)
 				{
-					moveUp.Add(rnd);
+					sameItems.Add(rnd);
 				}
 			}
 
-			// put them up front
-			if(moveUp.Count > 0) //at least there is one to move
+			// move them to the end
+			if(sameItems.Count > 0) //at least there is one to move
 			{
 				hasChanged = true;
 				Preset p1 = new Preset();
-				for(int i = 0; i < moveUp.Count; i++)
+				for(int i = 0; i < sameItems.Count; i++)
 				{
-					p1 = (Preset)moveUp[i];
+					p1 = (Preset)sameItems[i];
 					RemoveAt(p1);
 					Add(p1);			
 				}

@@ -109,11 +109,11 @@ namespace BatchConverter
 		public static void DumpException(Exception ex)
 		{
 			string strOut = "";
-			string strOuter = "";
+			string strInner = "";
 
 			strOut = WriteExceptionInfo(ex);
-			if(ex.InnerException != null) strOuter = WriteExceptionInfo(ex.InnerException);
-			MessageBox.Show(strOut + strOuter);
+			if(ex.InnerException != null) strInner = WriteExceptionInfo(ex.InnerException);
+			MessageBox.Show(strOut + strInner);
 		}
 
 		public static string WriteExceptionInfo(Exception ex)
@@ -122,11 +122,11 @@ namespace BatchConverter
 			string xMessage  = String.Format("Message: {0}\r\n", ex.Message);
 			string xExType  = String.Format("Exception Type: {0}\r\n", ex.GetType().FullName);
 			string xSource  = String.Format("Source: {0}\r\n", ex.Source);
-			string xStrackTrace = String.Format("StrackTrace: {0}\r\n", ex.StackTrace);
+			string xStackTrace = String.Format("StrackTrace: {0}\r\n", ex.StackTrace);
 			string xTargetSite  = String.Format("TargetSite: {0}\r\n", ex.TargetSite);
 			string xFooter = "\r\n";
 
-			return xDump + xMessage + xExType + xSource + xStrackTrace + xTargetSite + xFooter;
+			return xDump + xMessage + xExType + xSource + xStackTrace + xTargetSite + xFooter;
 		}
 
 		public static bool Cancel
@@ -219,9 +219,9 @@ namespace BatchConverter
 					// in Rules.ExtInclude are kept.
 					SfAudioSelection wsel = new SfAudioSelection(0L, -1L);
 					string[] allFiles = Directory.GetFiles(f.Filename);
-					foreach(string fds in allFiles)
+					foreach(string filePath in allFiles)
 					{
-						if(rulz.IsValidFileExtension(fds)) toProc.Enqueue(new FileRegion(fds, wsel));
+						if(rulz.IsValidFileExtension(filePath)) toProc.Enqueue(new FileRegion(filePath, wsel));
 					}
 				}
 				else toProc.Enqueue(f);

@@ -228,31 +228,31 @@ namespace BatchConverter
 		}
 
 		// extract ID3, but all other metadata comes along
-		public SfSummaryInfo GetSummaryInfo(ISfFileSummaryInfo summyIn) 
+		public SfSummaryInfo GetSummaryInfo(ISfFileSummaryInfo summaryIn) 
 		{
 			// Reset on every call, so the count reflects only this file.
 			changeCount = 0;
 			SfSummaryInfo summinfo = new SfSummaryInfo();
-			summinfo.SetFrom(summyIn);
+			summinfo.SetFrom(summaryIn);
 			foreach(uint fcc in list.Keys) 
 			{
-				MetaItem vue = (MetaItem)list[fcc];
-				if(vue.Text == "" && vue.Force == false) 
+				MetaItem item = (MetaItem)list[fcc];
+				if(item.Text == "" && item.Force == false) 
 				{
 					// chosen the set to empty list here, do not touch anyone's metadata
 				} 
 				else 
 				{
-					if(fcc == (uint)SfSummaryInfo.FourCC.IKEY && vue.Force == false)
+					if(fcc == (uint)SfSummaryInfo.FourCC.IKEY && item.Force == false)
 					{
 						// merged keywords goes here
 						changeCount++;
-						summinfo[fcc] = Metadata.MergeKeywords(summinfo[fcc], vue.Text);
+						summinfo[fcc] = Metadata.MergeKeywords(summinfo[fcc], item.Text);
 					}
-					else if(vue.Force == true || summinfo[fcc] == null) 
+					else if(item.Force == true || summinfo[fcc] == null) 
 					{
 						changeCount++;
-						summinfo[fcc] = (vue.Text != "") ? vue.Text : null;
+						summinfo[fcc] = (item.Text != "") ? item.Text : null;
 					}
 				}
 			}
