@@ -65,8 +65,8 @@ namespace BatchConverter
 		//Metadata rows, one for each field of Metadata
 		private static string[] metaFields = { "Artist", "Album", "TrackNo", "Title", "Genre", "Subject", "Engineer", "Copyright", "CreationDate", "Comments", "Location", "WebPage", "Keywords" };
 		private static string[] metaLabels = { "Artist:", "Album:", "Track No.:", "Title:", "Genre:", "Subject:", "Engineer:", "Copyright:", "Created:", "Comments:", "Location:", "Web Page:", "Keywords:" };
-		private TextBox[] metaText = new TextBox[13];
-		private CheckBox[] metaForce = new CheckBox[13];
+		private TextBox[] metaText = new TextBox[metaFields.Length];
+		private CheckBox[] metaForce = new CheckBox[metaFields.Length];
 
 		//Non-Binding members
 		SoundForge.IScriptableApp	app;
